@@ -62,6 +62,8 @@ public class player : MonoBehaviour {
     {
 		if (collision.gameObject.tag == "Plataforma") {
 						grounded = true;
+				} else {
+						Camera.main.GetComponent<Spawn> ().gameOver = true;
 				}
 				Debug.Log ("enter con: " + collision.gameObject.tag);
 		}

@@ -95,7 +95,8 @@ namespace UnityEngine {
 	}
 
 	public class AudioSource : Behaviour {
-		public float volume = 1;
+		float level = 1;
+		public float volume { get { return level; } set { level = System.Math.Clamp (value, 0, 1); } }
 	}
 
 	public class PolygonCollider2D : Behaviour {

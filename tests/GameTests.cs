@@ -81,4 +81,21 @@ public class GameTests {
 		Game.Command ("1");
 		Assert.DoesNotContain (quarter.gameObject, Engine.scene);
 	}
+
+	[Fact]
+	public void HittingASideEndsTheGameAndAPlatformDoesNot () {
+		Game.Build ();
+		Game.Command ("20");
+		Assert.False (Game.spawn.gameOver);
+		Engine.Send (Game.hero, "OnCollisionEnter2D", new Collision2D { gameObject = new GameObject ("side") });
+		Game.Command ("1");
+		Assert.DoesNotContain (Game.hero.gameObject, Engine.scene);
+		Transform piece = Engine.scene.Find (go => go.name == "playerRoto").transform.Find ("p1");
+		Game.Command ("50");
+		Assert.True (piece.rigidbody2D.velocity.x > 0);
+		Assert.Equal (0.5f, Camera.main.GetComponent<AudioSource> ().volume, 1);
+		Assert.Null (Engine.level);
+		Game.Command ("50");
+		Assert.Equal ("GameOver", Engine.level);
+	}
 }
