@@ -100,7 +100,7 @@ public class Spawn : MonoBehaviour {
 			float n = Random.value;
 			// After cuarto350 or cuarto300, each of the three sizes is about one third likely,
 			// then plain or medio is an even split.
-			if (n <= 0.33333334f) {
+			if (n <= 1f / 3) {
 				float a = Random.value;
 				if (a <= 0.5f) {
 					unit = Instantiate (unit250, Vector3.zero, Quaternion.Euler (0, 0, 3)) as Transform;
@@ -108,7 +108,7 @@ public class Spawn : MonoBehaviour {
 					unit = Instantiate (medio250, Vector3.zero, Quaternion.Euler (0, 0, 3)) as Transform;
 				}
 				unit.name = "cuarto250";
-			} else if (n > 0.33333334f && n <= 0.6666667f) {
+			} else if (n > 1f / 3 && n <= 2f / 3) {
 				float a = Random.value;
 				if (a <= 0.5f) {
 					unit = Instantiate (unit300, Vector3.zero, Quaternion.Euler (0, 0, 3)) as Transform;
@@ -151,7 +151,7 @@ public class Spawn : MonoBehaviour {
 		
 		if (ultimo.name == "cuarto300") {
 			float n = Random.value;
-			if (n <= 0.33333334f) {
+			if (n <= 1f / 3) {
 				float a = Random.value;
 				if (a <= 0.5f) {
 					unit = Instantiate (unit250, Vector3.zero, Quaternion.Euler (0, 0, 3)) as Transform;
@@ -159,7 +159,7 @@ public class Spawn : MonoBehaviour {
 					unit = Instantiate (medio250, Vector3.zero, Quaternion.Euler (0, 0, 3)) as Transform;
 				}
 				unit.name = "cuarto250";
-			} else if (n > 0.33333334f && n <= 0.6666667f) {
+			} else if (n > 1f / 3 && n <= 2f / 3) {
 				float a = Random.value;
 				if (a <= 0.5f) {
 					unit = Instantiate (unit300, Vector3.zero, Quaternion.Euler (0, 0, 3)) as Transform;
