@@ -37,7 +37,7 @@ public class Spawn : MonoBehaviour {
 			// The new unit is set 90 degrees behind the previous one, so consecutive segments stay
 			// a quarter turn apart; this runs one frame after SpawnUnit, then the new unit becomes
 			// the one watched for the next spawn.
-			unit.transform.rotation = Quaternion.Euler(0,0,ultimo.transform.rotation.eulerAngles.z-90);
+			unit.rotation = Quaternion.Euler(0,0,ultimo.rotation.eulerAngles.z-90);
 			// The previous unit's collider is only enabled once its successor exists.
 			ultimo.GetComponent<PolygonCollider2D> ().enabled = true;
 			ultimo = unit;
@@ -53,10 +53,7 @@ public class Spawn : MonoBehaviour {
 		// chosen.
 		if (colorChange >= 2) {
 			antiguoColor = nuevoColor;
-			float r = Random.value;
-			float g = Random.value;
-			float b = Random.value;
-			nuevoColor = new Color(r, g, b);
+			nuevoColor = new Color(Random.value, Random.value, Random.value);
 			colorChange = 0;
 		}
 		// The background fades over the full 2 seconds, e.g. colorChange 1 gives the halfway
