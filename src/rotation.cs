@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class rotation : MonoBehaviour {
-	bool trigered = false;
+	bool triggered = false;
 	// Use this for initialization
 	void Start () {
 	
@@ -15,10 +15,10 @@ public class rotation : MonoBehaviour {
 		if (rigidbody2D.angularVelocity >= 120f) {
 			rigidbody2D.angularVelocity = 120f;
 				}
-				// trigered makes the kill animation and the one-second destroy happen once per
+				// triggered makes the kill animation and the one-second destroy happen once per
 				// segment.
-				if (transform.rotation.eulerAngles.z >= 355f && !trigered) {
-			trigered = true;
+				if (transform.rotation.eulerAngles.z >= 355f && !triggered) {
+			triggered = true;
 						transform.Find("Animacion").GetComponent<Animator>().SetBool("Kill",true);
 						Destroy (gameObject,1);
 				}
